@@ -1,0 +1,28 @@
+using System;
+using Microsoft.Xna.Framework;
+
+namespace CagedMath
+{
+    /// <summary>
+    /// Custom event argument which includes the index of the player who
+    /// triggered the event. This is used by the MenuEntry.Selected event.
+    /// </summary>
+    public class PlayerIndexEventArgs : EventArgs
+    {
+        /// <summary>
+        /// The index is fixed at creation; the class exposes no setter.
+        /// </summary>
+        public PlayerIndexEventArgs(PlayerIndex playerIndex)
+        {
+            this.playerIndex = playerIndex;
+        }
+
+
+        PlayerIndex playerIndex;
+
+        public PlayerIndex PlayerIndex
+        {
+            get { return playerIndex; }
+        }
+    }
+}
