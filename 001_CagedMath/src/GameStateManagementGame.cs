@@ -1,8 +1,9 @@
 #region Using Statements
+#if WINDOWS
 using System.Windows.Forms;
+#endif
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Graphics;
-using Microsoft.Xna.Framework.GamerServices;
 #endregion
 
 namespace CagedMath
@@ -32,8 +33,10 @@ namespace CagedMath
 
             IsMouseVisible = true;
 
+#if WINDOWS
             Form window = (Form)Form.FromHandle(Window.Handle);
             window.Cursor = NativeMethods.LoadCustomCursor("Content\\Textures\\mouseCursor.ico");
+#endif
 
             // Create the screen manager component.
             screenManager = new ScreenManager(this, graphics);

@@ -1,3 +1,4 @@
+#if WINDOWS
 using System;
 using System.Reflection;
 using System.Runtime.InteropServices;
@@ -34,3 +35,4 @@ namespace CagedMath
         }
     }
 }
+#endif

@@ -174,7 +174,7 @@ namespace CagedMath
         /// </summary>
         void ProfileMenuEntrySelected(object sender, PlayerIndexEventArgs e)
         {
-            string profileName = ((MenuEntry)sender).EntryText;
+            string profileName = ((MenuEntry)sender).Text;
 
             // Selecting a profile applies its saved settings: sound state and resolution come from
             // the newly active profile.
