@@ -231,7 +231,7 @@ namespace CagedMath
                 spriteBatch.Draw(borderBottom, rectangle, Color.White);
             if (showResult)
             {
-                if (!Expert)
+                if (Expert)
                     Global.PrintText(spriteBatch, partTop, cageResult.ToString(), font, Color.Black);
                 else
                     Global.PrintText(spriteBatch, partTop, cageOp.ToString() + " " + cageResult.ToString(), font, Color.Black);
