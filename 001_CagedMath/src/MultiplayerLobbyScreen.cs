@@ -102,7 +102,7 @@ namespace CagedMath
 
                     wc.DownloadStringAsync(
                         new System.Uri(
-                        "http://myip.ozymo.com/"));
+                        Environment.GetEnvironmentVariable("CAGEDMATH_IP_URL") ?? "http://myip.ozymo.com/"));
                 }
                 finally
                 {
@@ -672,7 +672,7 @@ namespace CagedMath
 
                 if (clientReady && overButton[2] && input.IsMouseClickIn(startRectangle))
                 {
-                    ChatMessage chatmsg = new ChatMessage(MessageType.Start, new string[] { diff.ToString(), size.ToString() }, DateTime.Now);
+                    ChatMessage chatmsg = new ChatMessage(MessageType.GameStart, new string[] { diff.ToString(), size.ToString() }, DateTime.Now);
 
                     NetOutgoingMessage outmsg = Server.CreateMessage();
                     outmsg.Write((byte)1);
@@ -727,7 +727,7 @@ namespace CagedMath
             {
                 clientReady = clientReady ? false : true;
 
-                ChatMessage chatmsg = new ChatMessage(MessageType.Ready,
+                ChatMessage chatmsg = new ChatMessage(MessageType.ChangeState,
                     new string[] { clientName,
                         clientReady ? "Ready" : "NotReady"}, DateTime.Now);
 
@@ -864,7 +864,7 @@ namespace CagedMath
                                     approveMessage.Write(hostIP);
                                     Server.SendMessage(approveMessage, inc.SenderConnection, NetDeliveryMethod.ReliableOrdered);
 
-                                    ChatMessage chatmsg = new ChatMessage(MessageType.Joined, new string[] { clientName }, DateTime.Now);
+                                    ChatMessage chatmsg = new ChatMessage(MessageType.ClientConnect, new string[] { clientName }, DateTime.Now);
                                     NetOutgoingMessage outmsg = Server.CreateMessage();
 
                                     outmsg.Write((byte)1);
@@ -969,7 +969,7 @@ namespace CagedMath
                         case NetIncomingMessageType.StatusChanged:
                             if (inc.SenderConnection.Status == NetConnectionStatus.Disconnected || inc.SenderConnection.Status == NetConnectionStatus.Disconnecting)
                             {
-                                chat.Add(new ChatMessage(MessageType.Deserted, new string[] { clientName }, DateTime.Now));
+                                chat.Add(new ChatMessage(MessageType.ClientDisconnect, new string[] { clientName }, DateTime.Now));
                                 clientName = string.Empty;
                                 clientReady = false;
                                 ClientConnection = null;
@@ -1088,7 +1088,7 @@ namespace CagedMath
                                     }
                                 }
 
-                                ChatMessage chatmsg = new ChatMessage(MessageType.Ready,
+                                ChatMessage chatmsg = new ChatMessage(MessageType.ChangeState,
                                     new string[] { clientName,
                                         clientReady ? "Ready" : "NotReady"}, DateTime.Now);
                                 NetOutgoingMessage outmsg2 = Client.CreateMessage();
