@@ -2,7 +2,9 @@ using System;
 using System.IO;
 using System.IO.IsolatedStorage;
 using System.Linq;
+using System.Reflection;
 using Microsoft.Xna.Framework;
+using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Input;
 using Xunit;
 
@@ -28,6 +30,15 @@ namespace CagedMath.Tests
 
             Game = new GameStateManagementGame();
             Step();
+            StartScreens = Screens.Select(s => s.GetType()).ToArray();
+        }
+
+        /// <summary>The screens the game showed after its first frame, bottom first.</summary>
+        public Type[] StartScreens { get; private set; }
+
+        public GraphicsDeviceManager Graphics
+        {
+            get { return (GraphicsDeviceManager)Game.Services.GetService(typeof(IGraphicsDeviceService)); }
         }
 
         public ScreenManager ScreenManager
@@ -59,20 +70,26 @@ namespace CagedMath.Tests
             Step(45);
         }
 
-        /// <summary>
-        /// Empties the store and brings the game back to its start: Global initialized anew,
-        /// the background and the profile screen.
-        /// </summary>
+        /// <summary>Empties the store and brings the game back to its start (Reload).</summary>
         public void Restart()
         {
-            foreach (GameScreen screen in Screens)
-                ScreenManager.RemoveScreen(screen);
-
             using (IsolatedStorageFile store = IsolatedStorageFile.GetUserStoreForDomain())
                 foreach (string file in store.GetFileNames())
                     store.DeleteFile(file);
 
             Localization.CurrentLanguage = Localization.Language.English;
+            Reload();
+        }
+
+        /// <summary>
+        /// Brings the game back to its start on the stored profiles: Global initialized anew,
+        /// the background and the profile screen.
+        /// </summary>
+        public void Reload()
+        {
+            foreach (GameScreen screen in Screens)
+                ScreenManager.RemoveScreen(screen);
+
             Global.Initialize();
             ScreenManager.AddScreen(new BackgroundScreen(), null);
             ScreenManager.AddScreen(new ProfileChooseScreen(), null);
@@ -84,6 +101,35 @@ namespace CagedMath.Tests
         {
             Top.HandleInput(input);
             Settle();
+        }
+
+        /// <summary>
+        /// Moves the topmost menu's selection to the entry (its private selectedEntry) and
+        /// presses Enter on it.
+        /// </summary>
+        public void Choose(int entryIndex)
+        {
+            typeof(MenuScreen).GetField("selectedEntry", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(Top, entryIndex);
+            Send(Press(Keys.Enter));
+        }
+
+        /// <summary>The text of the topmost message box (its private message field).</summary>
+        public string Message
+        {
+            get { return (string)typeof(MessageBoxScreen).GetField("message", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(Top); }
+        }
+
+        /// <summary>
+        /// Whether Game.Exit was called since the last frame; clears the request so the game
+        /// runs on for the other tests.
+        /// </summary>
+        public bool TakeExitRequest()
+        {
+            FieldInfo shouldExit = typeof(Game).GetField("_shouldExit", BindingFlags.NonPublic | BindingFlags.Instance);
+            bool requested = (bool)shouldExit.GetValue(Game);
+            shouldExit.SetValue(Game, false);
+            typeof(Game).GetField("_suppressDraw", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(Game, false);
+            return requested;
         }
 
         /// <summary>The keys go down in this frame.</summary>
