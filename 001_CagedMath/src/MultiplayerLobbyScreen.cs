@@ -895,6 +895,7 @@ namespace CagedMath
                         case NetIncomingMessageType.Data:
 
                             byte messageType = inc.ReadByte();
+                            MultiplayerGame.Receive(ScreenManager, messageType);
 
                             if (messageType == 1)
                             {
@@ -989,6 +990,7 @@ namespace CagedMath
                         case NetIncomingMessageType.Data:
 
                             byte messageType = inc.ReadByte();
+                            MultiplayerGame.Receive(ScreenManager, messageType);
 
                             inLobby = true;
 
