@@ -121,7 +121,7 @@ namespace CagedMath
 
                 spriteBatch.Draw(whiteTexture, new Rectangle(50, blockY, mark, mark), done ? Color.Green : Color.DarkGray);
                 spriteBatch.DrawString(font, Localization.GetString("ChallengesName" + challenge.ToString()), new Vector2(60 + mark, blockY), done ? Color.Green : Color.Black);
-                spriteBatch.DrawString(hintFont, Localization.GetString("ChallengesDescription" + challenge.ToString()), new Vector2(60 + mark, blockY + font.LineSpacing), Color.White);
+                spriteBatch.DrawString(hintFont, Localization.GetString("ChallengesDescription" + challenge.ToString()), new Vector2(60 + mark, blockY + font.LineSpacing), Color.DimGray);
             }
 
             int k = (int)(leftArrow.Width * 0.8);
@@ -134,7 +134,7 @@ namespace CagedMath
             // Click zones of a missing arrow collapse to an empty rectangle.
             if (index > 0)
             {
-                spriteBatch.DrawString(hintFont, previousMessage, new Vector2(55 + k, textY), Color.White);
+                spriteBatch.DrawString(hintFont, previousMessage, new Vector2(55 + k, textY), Color.Black);
                 spriteBatch.Draw(leftArrow, new Rectangle(50, y + hei / 2 - l / 2, k, l), Color.White);
                 previous = new Rectangle(0, y, Global.Width / 3, hei);
             }
@@ -142,13 +142,13 @@ namespace CagedMath
                 previous = new Rectangle(0, 0, 0, 0);
 
             int moveX = (int)((hintFont.MeasureString(exitMessage).X + 10 + k) / 2);
-            spriteBatch.DrawString(hintFont, exitMessage, new Vector2(Global.Width / 2 - moveX + k + 5, textY), Color.White);
+            spriteBatch.DrawString(hintFont, exitMessage, new Vector2(Global.Width / 2 - moveX + k + 5, textY), Color.Black);
             spriteBatch.Draw(escape, new Rectangle(Global.Width / 2 - moveX, y + hei / 2 - l / 2, k, l), Color.White);
             quit = new Rectangle(Global.Width / 3, y, Global.Width / 3, hei);
 
             if (index < pageCount - 1)
             {
-                spriteBatch.DrawString(hintFont, nextMessage, new Vector2(Global.Width - 50 - (int)hintFont.MeasureString(nextMessage).X, textY), Color.White);
+                spriteBatch.DrawString(hintFont, nextMessage, new Vector2(Global.Width - 50 - (int)hintFont.MeasureString(nextMessage).X, textY), Color.Black);
                 spriteBatch.Draw(rightArrow, new Rectangle(Global.Width - 50 - (int)hintFont.MeasureString(nextMessage).X - 5 - k, y + hei / 2 - l / 2, k, l), Color.White);
                 next = new Rectangle(Global.Width / 3 * 2, y, Global.Width / 3, hei);
             }

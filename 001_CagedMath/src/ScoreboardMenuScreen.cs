@@ -119,10 +119,10 @@ namespace CagedMath
                         continue;
                     row++;
                     string text = parts[1] + " " + SingleplayerGame.FormatTime(TimeSpan.FromMilliseconds(int.Parse(parts[2])));
-                    DrawText(spriteBatch, text, new Rectangle(x, top + row * rowHeight, columnWidth - 10, rowHeight), Color.White);
+                    DrawText(spriteBatch, text, new Rectangle(x, top + row * rowHeight, columnWidth - 10, rowHeight), Color.Black);
                 }
                 if (row == 0)
-                    DrawText(spriteBatch, Localization.GetString("NoRecord"), new Rectangle(x, top + rowHeight, columnWidth - 10, rowHeight), Color.DarkGray);
+                    DrawText(spriteBatch, Localization.GetString("NoRecord"), new Rectangle(x, top + rowHeight, columnWidth - 10, rowHeight), Color.DimGray);
             }
 
             int k = (int)(leftArrow.Width * 0.8);
@@ -135,7 +135,7 @@ namespace CagedMath
             // Click zones of a missing arrow collapse to an empty rectangle.
             if (difficulty > Global.Difficulty.Easy)
             {
-                spriteBatch.DrawString(hintFont, previousMessage, new Vector2(55 + k, textY), Color.White);
+                spriteBatch.DrawString(hintFont, previousMessage, new Vector2(55 + k, textY), Color.Black);
                 spriteBatch.Draw(leftArrow, new Rectangle(50, y + hei / 2 - l / 2, k, l), Color.White);
                 previous = new Rectangle(0, y, Global.Width / 3, hei);
             }
@@ -143,13 +143,13 @@ namespace CagedMath
                 previous = new Rectangle(0, 0, 0, 0);
 
             int moveX = (int)((hintFont.MeasureString(exitMessage).X + 10 + k) / 2);
-            spriteBatch.DrawString(hintFont, exitMessage, new Vector2(Global.Width / 2 - moveX + k + 5, textY), Color.White);
+            spriteBatch.DrawString(hintFont, exitMessage, new Vector2(Global.Width / 2 - moveX + k + 5, textY), Color.Black);
             spriteBatch.Draw(escape, new Rectangle(Global.Width / 2 - moveX, y + hei / 2 - l / 2, k, l), Color.White);
             quit = new Rectangle(Global.Width / 3, y, Global.Width / 3, hei);
 
             if (difficulty < Global.Difficulty.Expert)
             {
-                spriteBatch.DrawString(hintFont, nextMessage, new Vector2(Global.Width - 50 - (int)hintFont.MeasureString(nextMessage).X, textY), Color.White);
+                spriteBatch.DrawString(hintFont, nextMessage, new Vector2(Global.Width - 50 - (int)hintFont.MeasureString(nextMessage).X, textY), Color.Black);
                 spriteBatch.Draw(rightArrow, new Rectangle(Global.Width - 50 - (int)hintFont.MeasureString(nextMessage).X - 5 - k, y + hei / 2 - l / 2, k, l), Color.White);
                 next = new Rectangle(Global.Width / 3 * 2, y, Global.Width / 3, hei);
             }

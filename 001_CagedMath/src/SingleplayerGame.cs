@@ -50,7 +50,7 @@ namespace CagedMath
         GamePiece choosenPiece;
         bool numberMenuActive;
         bool solutionShown;
-        float pauseAlpha;
+        bool covered;
 
         /// <summary>
         /// Localization keys of the buttons, in the order they are drawn.
@@ -415,20 +415,19 @@ namespace CagedMath
         #region Update and Draw
         public override void Update(GameTime gameTime, bool otherScreenHasFocus, bool coveredByOtherScreen)
         {
-            // Passes false for coveredByOtherScreen, so the game stays drawn under the pause menu.
+            // Passes false for coveredByOtherScreen, so the game is not transitioned off under
+            // the pause menu; Draw then shows only the background, as the lobby does.
             base.Update(gameTime, otherScreenHasFocus, false);
-
-            if (coveredByOtherScreen)
-                pauseAlpha = Math.Min(pauseAlpha + 1f / 32, 1);
-            else
-                pauseAlpha = Math.Max(pauseAlpha - 1f / 32, 0);
+            covered = coveredByOtherScreen;
 
             // The clock stops while the pause menu or a message box has the focus.
             if (IsActive && !finished)
                 elapsedTime += gameTime.ElapsedGameTime;
 
-            foreach (GamePiece gp in gamePieces)
-                gp.Update(numberMenuActive);
+            // No cell lights up under the pointer while a message box has the focus.
+            if (IsActive)
+                foreach (GamePiece gp in gamePieces)
+                    gp.Update(numberMenuActive);
         }
 
         /// <summary>
@@ -456,6 +455,11 @@ namespace CagedMath
 
             spriteBatch.Draw(backgroundTexture, new Rectangle(Global.Width / 2 - backgroundTexture.Width / 2, Global.Height / 2 - backgroundTexture.Height / 2,
                                                                backgroundTexture.Width, backgroundTexture.Height), Color.White);
+            if (covered)
+            {
+                spriteBatch.End();
+                return;
+            }
 
             // A thin grid under the cage borders, on a grey that black, red and white numbers
             // all show on.
@@ -479,11 +483,8 @@ namespace CagedMath
 
             spriteBatch.End();
 
-            if (TransitionPosition > 0 || pauseAlpha > 0)
-            {
-                float alpha = MathHelper.Lerp(1f - TransitionAlpha, 1f, pauseAlpha / 2);
-                ScreenManager.FadeBackBufferToBlack(alpha);
-            }
+            if (TransitionPosition > 0)
+                ScreenManager.FadeBackBufferToBlack(1f - TransitionAlpha);
         }
 
         /// <summary>
@@ -491,7 +492,7 @@ namespace CagedMath
         /// </summary>
         private void DrawPanel(SpriteBatch spriteBatch, Rectangle panel)
         {
-            int lineHeight = panel.Height / 10;
+            int lineHeight = panel.Height / 12;
             string[] lines = new string[] {
                 Localization.GetString("Difficulty") + ": " + Localization.GetString(Global.StringDifficulty(difficulty)),
                 Localization.GetString("Size") + ": " + size.ToString() + "x" + size.ToString(),
@@ -509,7 +510,7 @@ namespace CagedMath
 
             for (int i = 0; i < buttons.Length; i++)
             {
-                buttonRectangles[i] = new Rectangle(panel.X, panel.Bottom - (buttons.Length - i) * lineHeight * 3 / 2, panel.Width, lineHeight);
+                buttonRectangles[i] = new Rectangle(panel.X, panel.Bottom - (buttons.Length - i) * lineHeight * 5 / 4, panel.Width, lineHeight);
                 spriteBatch.Draw(buttonTexture, buttonRectangles[i], overButton[i] ? Color.Red : Color.White);
 
                 string text = Localization.GetString(buttons[i]);
@@ -535,12 +536,14 @@ namespace CagedMath
                 // Number i sits at place i - 1, and the empty field (0) comes last.
                 int place = (i == 0) ? size : i - 1;
                 numberRectangles[i] = new Rectangle(x + place * side, y, side, side);
-                spriteBatch.Draw(buttonTexture, numberRectangles[i], Color.White);
+                spriteBatch.Draw(whiteTexture, numberRectangles[i], Color.Black);
+                Rectangle field = numberRectangles[i];
+                field.Inflate(-2, -2);
+                spriteBatch.Draw(buttonTexture, field, Color.White);
                 if (i > 0)
                 {
-                    Rectangle digit = numberRectangles[i];
-                    digit.Inflate(-side / 5, -side / 5);
-                    Global.PrintText(spriteBatch, digit, i.ToString(), gameFont, Color.Black);
+                    field.Inflate(-side / 5, -side / 5);
+                    Global.PrintText(spriteBatch, field, i.ToString(), gameFont, Color.Black);
                 }
             }
         }
