@@ -159,9 +159,10 @@ namespace CagedMath
         {
             SpriteBatch spriteBatch = ScreenManager.SpriteBatch;
 
-            // A popup darkens what is beneath it and draws its text light on it.
+            // A popup darkens the menu beneath it almost to black, so that its own entries,
+            // drawn light over the same place, read clearly.
             if (IsPopup)
-                ScreenManager.FadeBackBufferToBlack(TransitionAlpha * 2 / 3);
+                ScreenManager.FadeBackBufferToBlack(TransitionAlpha * 0.9f);
 
             Color textColor = IsPopup ? Color.White : Color.Black;
 
@@ -176,14 +177,11 @@ namespace CagedMath
                     new Vector2(entryRectangle.X, entryRectangle.Y + 5), color * TransitionAlpha);
             }
 
-            // The title sits halfway between the top of the screen and the first entry, a third
-            // larger.
+            // The title sits halfway between the top of the screen and the first entry.
             string title = Localization.GetString(menuTitle);
-            Vector2 titleOrigin = font.MeasureString(title) / 2;
-            Vector2 titlePosition = new Vector2(Global.Width / 2, GetEntryRectangle(0).Y / 2);
+            Vector2 titlePosition = new Vector2(Global.Width / 2, GetEntryRectangle(0).Y / 2) - font.MeasureString(title) / 2;
 
-            spriteBatch.DrawString(font, title, titlePosition, textColor * TransitionAlpha, 0,
-                titleOrigin, 1.33f, SpriteEffects.None, 0);
+            spriteBatch.DrawString(font, title, titlePosition, textColor * TransitionAlpha);
 
             spriteBatch.End();
         }

@@ -121,8 +121,7 @@ namespace CagedMath.Tests
             game.Send(GameHarness.Press(Keys.Escape));
             Assert.IsType<MainMenuScreen>(game.Top);
 
-            Localization.CurrentLanguage = Localization.Language.English;
-            game.Reload();
+            game.Choose(4);
             game.Choose(0);
             Assert.Equal(Localization.Language.Czech, Localization.CurrentLanguage);
             Assert.False(Global.Music || Global.Sounds || Global.Fullscreen);
