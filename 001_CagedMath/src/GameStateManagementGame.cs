@@ -19,8 +19,8 @@ namespace CagedMath
 
         /// <summary>
         /// Starts full screen at the desktop resolution, with the custom cursor set on the
-        /// underlying form. The window handle must already exist, which it does once the base Game
-        /// constructor has run.
+        /// underlying form in a WINDOWS build. The window handle must already exist, which it does
+        /// once the base Game constructor has run.
         /// </summary>
         public GameStateManagementGame()
         {
