@@ -18,7 +18,7 @@ namespace Lidgren.Network
             Status = NetPeerStatus.NotRunning;
         }
 
-        public NetPeerConfiguration Configuration { get; private set; }
+        protected NetPeerConfiguration Configuration { get; private set; }
 
         public NetPeerStatus Status { get; protected set; }
 

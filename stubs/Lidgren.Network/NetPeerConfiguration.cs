@@ -12,12 +12,12 @@ namespace Lidgren.Network
     {
         private readonly HashSet<NetIncomingMessageType> enabled = new HashSet<NetIncomingMessageType>();
 
+        /// <summary>
+        /// The application identifier is not checked: only CagedMath uses this stand-in.
+        /// </summary>
         public NetPeerConfiguration(string appIdentifier)
         {
-            AppIdentifier = appIdentifier;
         }
-
-        public string AppIdentifier { get; private set; }
 
         /// <summary>Port the server listens on.</summary>
         public int Port { get; set; }
