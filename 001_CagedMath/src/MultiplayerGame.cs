@@ -31,6 +31,20 @@ namespace CagedMath
             this.connection = connection;
             this.host = host;
         }
+
+        /// <summary>
+        /// The board keeps an Expert game's difficulty as Hard (and the client's board does not
+        /// know it has no operators), so the game takes its difficulty from the lobby beneath it.
+        /// </summary>
+        public override void LoadContent()
+        {
+            base.LoadContent();
+            foreach (GameScreen screen in ScreenManager.GetScreens())
+                if (screen is MultiplayerLobbyScreen)
+                    difficulty = ((MultiplayerLobbyScreen)screen).Difficulty;
+            foreach (GamePiece gp in gamePieces)
+                gp.Expert = difficulty == Global.Difficulty.Expert;
+        }
         #endregion
 
         #region Network

@@ -50,6 +50,14 @@ namespace CagedMath
 
         Global.Difficulty diff;
 
+        /// <summary>
+        /// The difficulty the host chose; the client learns it with the settings (message 3).
+        /// </summary>
+        public Global.Difficulty Difficulty
+        {
+            get { return diff; }
+        }
+
         bool clientReady;
         bool host;
         bool[] overButton;

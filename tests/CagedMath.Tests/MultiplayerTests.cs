@@ -241,12 +241,18 @@ namespace CagedMath.Tests
             game.Settle();
             Assert.IsType<MultiplayerLobbyScreen>(TopOf(clients));
 
+            // Expert, which the board alone keeps as Hard.
+            for (int i = 0; i < 3; i++)
+                Click(host, Get<Rectangle>(host, "diffRectangle"));
+            Until(() => client.Difficulty == Global.Difficulty.Expert);
             Start();
             Board hostBoard = Get<Board>(game.Top, "board");
             Board clientBoard = Get<Board>(TopOf(clients), "board");
             Assert.Equal(hostBoard.NumbersToString(), clientBoard.NumbersToString());
             Assert.Equal(hostBoard.CagesToString(), clientBoard.CagesToString());
-            Assert.Equal("Game has been started: Easy, size 4", Chat(client).Last());
+            Assert.Equal("Game has been started: Expert, size 4", Chat(client).Last());
+            Assert.Equal(Global.Difficulty.Expert, Get<Global.Difficulty>(game.Top, "difficulty"));
+            Assert.Equal(Global.Difficulty.Expert, Get<Global.Difficulty>(TopOf(clients), "difficulty"));
         }
 
         [Fact]
