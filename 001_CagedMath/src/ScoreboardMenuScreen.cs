@@ -2,109 +2,36 @@
 using System;
 using System.Collections.Generic;
 using Microsoft.Xna.Framework;
-using Microsoft.Xna.Framework.Input;
-using Microsoft.Xna.Framework.Content;
 using Microsoft.Xna.Framework.Graphics;
 #endregion
 
 namespace CagedMath
 {
     /// <summary>
-    /// The records of one difficulty at a time, a column for each size from 4 to 10. The bottom
-    /// strip is split into thirds like the how-to-play screen: previous difficulty, quit, next.
+    /// The records of one difficulty at a time, a page for each difficulty with a column for each
+    /// size from 4 to 10.
     /// </summary>
-    public class ScoreboardMenuScreen : GameScreen
+    public class ScoreboardMenuScreen : PagedScreen
     {
-        #region Fields
-        ContentManager content;
-        SpriteFont font;
-        SpriteFont hintFont;
-
-        Texture2D backgroundTexture;
-        Texture2D leftArrow;
-        Texture2D rightArrow;
-        Texture2D escape;
-
-        Global.Difficulty difficulty;
-
-        Rectangle next;
-        Rectangle quit;
-        Rectangle previous;
-        #endregion
-
+        /// <summary>
+        /// A page for each difficulty: the page index is the difficulty.
+        /// </summary>
         public ScoreboardMenuScreen()
+            : base(4)
         {
-            TransitionOnTime = TimeSpan.FromSeconds(0.5);
-            TransitionOffTime = TimeSpan.FromSeconds(0.5);
-            difficulty = Global.Difficulty.Easy;
-
-            next = new Rectangle();
-            quit = new Rectangle();
-            previous = new Rectangle();
         }
 
-        public override void LoadContent()
+        protected override string Title()
         {
-            if (content == null)
-                content = new ContentManager(ScreenManager.Game.Services, "Content");
-            font = content.Load<SpriteFont>(@"Fonts\gamefont");
-            hintFont = content.Load<SpriteFont>(@"Fonts\howtoplayfont");
-            backgroundTexture = content.Load<Texture2D>(@"Textures\Menu\background");
-            leftArrow = content.Load<Texture2D>(@"Textures\Keys\leftArrow");
-            rightArrow = content.Load<Texture2D>(@"Textures\Keys\rightArrow");
-            escape = content.Load<Texture2D>(@"Textures\Keys\escape");
+            return Localization.GetString("Scoreboard") + " - " + Localization.GetString(Global.StringDifficulty((Global.Difficulty)index));
         }
 
-        public override void UnloadContent()
+        protected override void DrawPage(SpriteBatch spriteBatch, int top, int bottom)
         {
-            content.Unload();
-        }
-
-        public override void HandleInput(InputState input)
-        {
-            PlayerIndex playerIndex;
-
-            if (input.IsPauseGame(ControllingPlayer) || input.IsMouseClickIn(quit))
-            {
-                Global.SoundManager.PlaySound("button");
-                ExitScreen();
-            }
-            // The difficulty stops at Easy and at Expert, where the arrow is not drawn.
-            if ((input.IsNewKeyPress(Keys.Left, ControllingPlayer, out playerIndex) || input.IsMouseClickIn(previous)) &&
-                difficulty > Global.Difficulty.Easy)
-            {
-                difficulty--;
-                Global.SoundManager.PlaySound("button");
-            }
-            if ((input.IsNewKeyPress(Keys.Right, ControllingPlayer, out playerIndex) || input.IsMouseClickIn(next)) &&
-                difficulty < Global.Difficulty.Expert)
-            {
-                difficulty++;
-                Global.SoundManager.PlaySound("button");
-            }
-        }
-
-        public override void Draw(GameTime gameTime)
-        {
-            ScreenManager.GraphicsDevice.Clear(ClearOptions.Target, Color.Black, 0, 0);
-            SpriteBatch spriteBatch = ScreenManager.SpriteBatch;
-
-            spriteBatch.Begin();
-
-            spriteBatch.Draw(backgroundTexture, new Rectangle(Global.Width / 2 - backgroundTexture.Width / 2, Global.Height / 2 - backgroundTexture.Height / 2, backgroundTexture.Width, backgroundTexture.Height), Color.White);
-
-            string title = Localization.GetString("Scoreboard") + " - " + Localization.GetString(Global.StringDifficulty(difficulty));
-            spriteBatch.DrawString(font, title, new Vector2(Global.Width / 2 - font.MeasureString(title).X / 2, Global.Height / 20), Color.Black);
-
-            // The button strip, as on the how-to-play screen: rows 642 to 704 of a 720-high
-            // layout. The table fills the space between the title and the strip.
-            int y = (int)((Global.Height / 720.0) * 642);
-            int hei = (int)((Global.Height / 720.0) * 704) - y;
-            int top = Global.Height / 20 + 2 * font.LineSpacing;
-            int rowHeight = Math.Min(font.LineSpacing, (y - top) / 11);
+            int rowHeight = Math.Min(font.LineSpacing, (bottom - top) / 11);
             int columnWidth = Global.Width / 7;
 
-            List<string> records = Scoreboard.GetRecords(difficulty);
+            List<string> records = Scoreboard.GetRecords((Global.Difficulty)index);
             for (int size = 4; size <= 10; size++)
             {
                 int x = (size - 4) * columnWidth + 5;
@@ -124,42 +51,6 @@ namespace CagedMath
                 if (row == 0)
                     DrawText(spriteBatch, Localization.GetString("NoRecord"), new Rectangle(x, top + rowHeight, columnWidth - 10, rowHeight), Color.DimGray);
             }
-
-            int k = (int)(leftArrow.Width * 0.8);
-            int l = (int)(leftArrow.Height * 0.8);
-            string previousMessage = Localization.GetString("toPrev");
-            string exitMessage = Localization.GetString("toQuit");
-            string nextMessage = Localization.GetString("toNext");
-            float textY = y + hei / 2 - hintFont.MeasureString(exitMessage).Y / 2;
-
-            // Click zones of a missing arrow collapse to an empty rectangle.
-            if (difficulty > Global.Difficulty.Easy)
-            {
-                spriteBatch.DrawString(hintFont, previousMessage, new Vector2(55 + k, textY), Color.Black);
-                spriteBatch.Draw(leftArrow, new Rectangle(50, y + hei / 2 - l / 2, k, l), Color.White);
-                previous = new Rectangle(0, y, Global.Width / 3, hei);
-            }
-            else
-                previous = new Rectangle(0, 0, 0, 0);
-
-            int moveX = (int)((hintFont.MeasureString(exitMessage).X + 10 + k) / 2);
-            spriteBatch.DrawString(hintFont, exitMessage, new Vector2(Global.Width / 2 - moveX + k + 5, textY), Color.Black);
-            spriteBatch.Draw(escape, new Rectangle(Global.Width / 2 - moveX, y + hei / 2 - l / 2, k, l), Color.White);
-            quit = new Rectangle(Global.Width / 3, y, Global.Width / 3, hei);
-
-            if (difficulty < Global.Difficulty.Expert)
-            {
-                spriteBatch.DrawString(hintFont, nextMessage, new Vector2(Global.Width - 50 - (int)hintFont.MeasureString(nextMessage).X, textY), Color.Black);
-                spriteBatch.Draw(rightArrow, new Rectangle(Global.Width - 50 - (int)hintFont.MeasureString(nextMessage).X - 5 - k, y + hei / 2 - l / 2, k, l), Color.White);
-                next = new Rectangle(Global.Width / 3 * 2, y, Global.Width / 3, hei);
-            }
-            else
-                next = new Rectangle(0, 0, 0, 0);
-
-            spriteBatch.End();
-
-            if (TransitionPosition > 0)
-                ScreenManager.FadeBackBufferToBlack(1f - TransitionAlpha);
         }
 
         /// <summary>
