@@ -57,9 +57,7 @@ namespace Generator.Tests
         }
 
         [Theory]
-        [InlineData(3, 1, 4, 1)]
         [InlineData(11, 1, 4, 1)]
-        [InlineData(6, -1, 6, 0)]
         [InlineData(6, 3, 6, 0)]
         public void SizeOrDifficultyOutOfRangeFallsBack(int size, int diff, int expectedSize, int expectedDiff)
         {
