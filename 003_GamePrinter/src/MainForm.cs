@@ -434,9 +434,10 @@ namespace GamePrinter {
             foreach (var control in controls)
                 resources.ApplyResources(control, control.Name, culture);
 
-            // ApplyResources resets control texts from resources, which blanks the count display.
-            // Calling the handler rewrites it from the slider value.
+            // ApplyResources resets control texts from resources, which resets the count and
+            // spacing displays. Calling the handlers rewrites them from the slider values.
             GameCountBar_ValueChanged(new object(), new EventArgs());
+            SpacingTrackBar_ValueChanged(new object(), new EventArgs());
         }
 
         private void BuildControlList(Control.ControlCollection controls, List<Control> formControls) {

@@ -112,6 +112,7 @@ namespace GamePrinter.Tests {
                 var controls = new List<Control>();
                 Call(form, "BuildControlList", form.Controls, controls);
                 Get<TrackBar>(form, "GameCountBar").Value = 7;
+                Get<TrackBar>(form, "SpacingTrackBar").Value = 25;
                 var english = controls.ToDictionary(c => c, c => c.Text);
                 // Texts that read the same in both languages.
                 var same = new[] {"Size4", "Size5", "Size6", "Size7", "Size8", "Size9", "Size10", "radioButton7", "Link",
@@ -120,6 +121,7 @@ namespace GamePrinter.Tests {
                 Get<RadioButton>(form, "LanguageCzech").Checked = true;
                 Assert.All(controls.Where(c => !same.Contains(c.Name)), c => Assert.NotEqual(english[c], c.Text));
                 Assert.Equal("7", Get<TextBox>(form, "GameCountBox").Text);
+                Assert.Equal("25", Get<TextBox>(form, "SpacingTextBox").Text);
 
                 Get<RadioButton>(form, "LanguageEnglish").Checked = true;
                 Assert.All(controls, c => Assert.Equal(english[c], c.Text));
