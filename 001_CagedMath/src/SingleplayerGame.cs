@@ -2,7 +2,6 @@
 using System;
 using System.Collections.Generic;
 using Microsoft.Xna.Framework;
-using Microsoft.Xna.Framework.Input;
 using Microsoft.Xna.Framework.Content;
 using Microsoft.Xna.Framework.Graphics;
 using Generator;
@@ -258,8 +257,6 @@ namespace CagedMath
         #region Handle Input
         public override void HandleInput(InputState input)
         {
-            PlayerIndex playerIndex;
-
             // Escape first closes an open number menu, and only then pauses.
             if (input.IsPauseGame(ControllingPlayer))
             {
@@ -283,20 +280,6 @@ namespace CagedMath
                 }
                 if (input.IsMouseClickIn(new Rectangle(0, 0, Global.Width, Global.Height)))
                     numberMenuActive = false;
-            }
-
-            if (choosenPiece != null && !solutionShown)
-            {
-                // One key for each digit up to 9; a 10 is entered through the number menu.
-                for (int i = 0; i <= Math.Min(size, 9); i++)
-                {
-                    if (input.IsNewKeyPress(Keys.D0 + i, ControllingPlayer, out playerIndex) ||
-                        input.IsNewKeyPress(Keys.NumPad0 + i, ControllingPlayer, out playerIndex))
-                        SetNumber(i);
-                }
-                if (input.IsNewKeyPress(Keys.Delete, ControllingPlayer, out playerIndex) ||
-                    input.IsNewKeyPress(Keys.Back, ControllingPlayer, out playerIndex))
-                    SetNumber(0);
             }
 
             if (!numberMenuActive && !solutionShown)

@@ -263,7 +263,7 @@ namespace CagedMath.Tests
             Until(() => Chat(client).Contains("good luck"));
             Start();
 
-            // Bob has all but the last number; he types it in.
+            // Bob has all but the last number; he chooses it in the number menu.
             MultiplayerGame bobsGame = (MultiplayerGame)TopOf(clients);
             GamePiece[,] pieces = Get<GamePiece[,]>(bobsGame, "gamePieces");
             Board board = Get<Board>(bobsGame, "board");
@@ -271,7 +271,7 @@ namespace CagedMath.Tests
                 gp.NumberUser = board.Numbers[gp.PositionY, gp.PositionX];
             pieces[3, 3].NumberUser = 0;
             Click(bobsGame, pieces[3, 3].Location);
-            bobsGame.HandleInput(GameHarness.Press(Keys.D0 + board.Numbers[3, 3]));
+            Click(bobsGame, Get<Rectangle[]>(bobsGame, "numberRectangles")[board.Numbers[3, 3]]);
 
             Until(() => MessageOf(clients) == "Congratulations you finished first and won." &&
                         MessageOf(game.ScreenManager) == "Second player finished first. You lost.");
