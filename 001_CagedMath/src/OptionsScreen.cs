@@ -71,7 +71,7 @@ namespace CagedMath
         void LanguageMenuEntrySelected(object sender, PlayerIndexEventArgs e)
         {
             Localization.SetNextLanguage();
-            SaveProfileChanges();
+            Storage.SaveProfileChanges();
         }
 
         void MusicMenuEntrySelected(object sender, PlayerIndexEventArgs e)
@@ -79,14 +79,14 @@ namespace CagedMath
             Global.Music = !Global.Music;
             Global.SoundManager.UpdateStatus();
             SetMenuEntryText();
-            SaveProfileChanges();
+            Storage.SaveProfileChanges();
         }
 
         void SoundsMenuEntrySelected(object sender, PlayerIndexEventArgs e)
         {
             Global.Sounds = !Global.Sounds;
             SetMenuEntryText();
-            SaveProfileChanges();
+            Storage.SaveProfileChanges();
         }
 
         /// <summary>
@@ -97,17 +97,7 @@ namespace CagedMath
         {
             Global.Fullscreen = !Global.Fullscreen;
             SetMenuEntryText();
-            SaveProfileChanges();
-        }
-
-        /// <summary>
-        /// Storage writes the settings from Global, not into the cached profiles, so the cache is
-        /// reloaded for choosing the profile again to find them.
-        /// </summary>
-        void SaveProfileChanges()
-        {
             Storage.SaveProfileChanges();
-            Global.AllProfiles = Storage.GetProfiles();
         }
 
         void ResolutionMenuEntrySelected(object sender, PlayerIndexEventArgs e)
@@ -121,7 +111,7 @@ namespace CagedMath
         /// </summary>
         protected override void OnCancel(PlayerIndex playerIndex)
         {
-            SaveProfileChanges();
+            Storage.SaveProfileChanges();
             base.OnCancel(playerIndex);
         }
 

@@ -177,7 +177,9 @@ namespace CagedMath
             string profileName = ((MenuEntry)sender).Text;
 
             // Selecting a profile applies its saved settings: sound state and resolution come from
-            // the newly active profile.
+            // the newly active profile. Storage writes the settings and challenges from Global, not
+            // into the cached profiles, so the cache is reloaded to find them as saved.
+            Global.AllProfiles = Storage.GetProfiles();
             foreach (PlayerProfile pp in Global.AllProfiles)
                 if (pp.Name.Equals(profileName))
                 {
