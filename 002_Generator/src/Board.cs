@@ -69,7 +69,7 @@ namespace Generator
             numbers = (new Permutations(size)).GetNumbers();
             // The Latin square must exist before the cages, because the cages copy their cell
             // values and targets from it.
-            cages = (new Cages(size, diff)).GetCages(numbers);
+            cages = (new Cages(size, this.diff)).GetCages(numbers);
         }
 
         /**

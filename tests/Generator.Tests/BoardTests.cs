@@ -74,6 +74,13 @@ namespace Generator.Tests
         public void NoOpBoardHasHighestDifficulty()
         {
             Assert.Equal(2, new Board(5, 0, true).Difficulty);
+
+            // Its cages are cut at that difficulty too: with the same random sequence it matches
+            // a difficulty-2 board.
+            MyRandom.r = new Random(7);
+            string noOp = new Board(10, 0, true).CagesToString();
+            MyRandom.r = new Random(7);
+            Assert.Equal(new Board(10, 2, false).CagesToString(), noOp);
         }
 
         [Fact]
