@@ -107,8 +107,8 @@ namespace CagedMath
                 if (UserInput.Length > 0)
                     UserInput = UserInput.Substring(0, UserInput.Length - 1);
 
-            // Will definitely overflow, stop processing
-            if (UserInput.Length > maximalLength) return;
+            // At the limit another character would overflow, stop processing
+            if (UserInput.Length >= maximalLength) return;
 
             // Help variable for uppercase handling.
             bool isUpper = false;
