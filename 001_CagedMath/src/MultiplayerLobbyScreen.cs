@@ -799,6 +799,7 @@ namespace CagedMath
                     }
 
                     Server.Shutdown("Host quit.");
+                    ClientConnection = null;
                 }
             }
         }
