@@ -528,10 +528,12 @@ namespace GamePrinter {
                 new Point(e.MarginBounds.X, e.MarginBounds.Y + e.MarginBounds.Height + 5),
                 new Point(e.MarginBounds.X + e.MarginBounds.Width, e.MarginBounds.Y + e.MarginBounds.Height + 5));
 
+            var footerFont = new Font("Arial", 8);
             e.Graphics.DrawString("Thank you for using Cage Math Game Printer - Enjoy the game - http://puzzles.example",
-                new Font("Arial", 8),
+                footerFont,
                 Brushes.Black,
                 new Point(e.MarginBounds.X, e.MarginBounds.Y + e.MarginBounds.Height + 10));
+            footerFont.Dispose();
 
             // Each PrintPage call consumes one page's worth of puzzles. When the count reaches
             // zero or below, it is reset from countBackup, so the same settings can be previewed
@@ -753,6 +755,10 @@ namespace GamePrinter {
                 e.Graphics.DrawString(text, font, Brushes.Black,
                     new Point(rectangle.X + i*size + size/2 - (int) width/2, rectangle.Y + ii*size + size/11));
             }
+
+            font.Dispose();
+            p.Dispose();
+            p2.Dispose();
         }
 
         private void Link_LinkClicked(object sender, LinkLabelLinkClickedEventArgs e) {
