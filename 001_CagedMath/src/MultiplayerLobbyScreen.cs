@@ -51,7 +51,7 @@ namespace CagedMath
         Global.Difficulty diff;
 
         /// <summary>
-        /// The difficulty the host chose; the client learns it with the settings (message 3).
+        /// The difficulty the host chose; the client learns it with the settings (GameSettings).
         /// </summary>
         public Global.Difficulty Difficulty
         {
@@ -138,7 +138,7 @@ namespace CagedMath
                 Client.Start();
 
                 NetOutgoingMessage outmsg = Client.CreateMessage();
-                outmsg.Write((byte)0);
+                outmsg.Write((byte)PacketTypes.Connect);
                 outmsg.Write(clientName);
 
                 timeOfTry = DateTime.Now;
@@ -631,7 +631,7 @@ namespace CagedMath
                         if (ClientConnection != null)
                         {
                             NetOutgoingMessage outmsg = Server.CreateMessage();
-                            outmsg.Write((byte)1);
+                            outmsg.Write((byte)PacketTypes.Message);
                             outmsg.Write(JoinStrings(chatmsg.Parameters));
                             outmsg.Write(chatmsg.Time.Ticks);
                             outmsg.Write((byte)(int)chatmsg.Type);
@@ -641,7 +641,7 @@ namespace CagedMath
                     else
                     {
                         NetOutgoingMessage outmsg = Client.CreateMessage();
-                        outmsg.Write((byte)1);
+                        outmsg.Write((byte)PacketTypes.Message);
                         outmsg.Write(JoinStrings(chatmsg.Parameters));
                         outmsg.Write(chatmsg.Time.Ticks);
                         outmsg.Write((byte)(int)chatmsg.Type);
@@ -683,7 +683,7 @@ namespace CagedMath
                     ChatMessage chatmsg = new ChatMessage(MessageType.GameStart, new string[] { diff.ToString(), size.ToString() }, DateTime.Now);
 
                     NetOutgoingMessage outmsg = Server.CreateMessage();
-                    outmsg.Write((byte)1);
+                    outmsg.Write((byte)PacketTypes.Message);
                     outmsg.Write(JoinStrings(chatmsg.Parameters));
                     outmsg.Write(chatmsg.Time.Ticks);
                     outmsg.Write((byte)(int)chatmsg.Type);
@@ -693,7 +693,7 @@ namespace CagedMath
 
                     commonBoard = new Board(size, (int)diff, diff == Global.Difficulty.Expert ? true : false);
                     outmsg = Server.CreateMessage();
-                    outmsg.Write((byte)5);
+                    outmsg.Write((byte)PacketTypes.Board);
                     outmsg.Write((int)commonBoard.Size);
                     outmsg.Write((int)commonBoard.Difficulty);
 
@@ -723,7 +723,7 @@ namespace CagedMath
                     if (ClientConnection != null)
                     {
                         NetOutgoingMessage outmsg = Server.CreateMessage();
-                        outmsg.Write((byte)3);
+                        outmsg.Write((byte)PacketTypes.GameSettings);
                         outmsg.Write(size);
                         outmsg.Write((int)diff);
                         Server.SendMessage(outmsg, ClientConnection, NetDeliveryMethod.ReliableOrdered);
@@ -740,7 +740,7 @@ namespace CagedMath
                         clientReady ? "Ready" : "NotReady"}, DateTime.Now);
 
                 NetOutgoingMessage outmsg = Client.CreateMessage();
-                outmsg.Write((byte)4);
+                outmsg.Write((byte)PacketTypes.StateChange);
                 outmsg.Write(JoinStrings(chatmsg.Parameters));
                 outmsg.Write(chatmsg.Time.Ticks);
                 outmsg.Write((byte)(int)chatmsg.Type);
@@ -778,7 +778,7 @@ namespace CagedMath
             if (ClientConnection != null)
             {
                 NetOutgoingMessage outmsg = Server.CreateMessage();
-                outmsg.Write((byte)7);
+                outmsg.Write((byte)PacketTypes.HostInfo);
                 outmsg.Write(Global.ActiveProfile.Name);
                 outmsg.Write(hostIP);
                 Server.SendMessage(outmsg, ClientConnection, NetDeliveryMethod.ReliableOrdered);
@@ -794,7 +794,7 @@ namespace CagedMath
                     if (ClientConnection != null)
                     {
                         NetOutgoingMessage outmsg = Server.CreateMessage();
-                        outmsg.Write((byte)10);
+                        outmsg.Write((byte)PacketTypes.HostQuit);
                         Server.SendMessage(outmsg, ClientConnection, NetDeliveryMethod.ReliableOrdered);
                     }
 
@@ -829,7 +829,7 @@ namespace CagedMath
                         inGame = false;
 
                         NetOutgoingMessage returnMessage = Server.CreateMessage();
-                        returnMessage.Write((byte)11);
+                        returnMessage.Write((byte)PacketTypes.UpdateMe);
                         returnMessage.Write(timeToGame.Ticks);
                         Server.SendMessage(returnMessage, ClientConnection, NetDeliveryMethod.ReliableOrdered);
                     }
@@ -838,7 +838,7 @@ namespace CagedMath
                         inGame = false;
 
                         NetOutgoingMessage returnMessage = Client.CreateMessage();
-                        returnMessage.Write((byte)11);
+                        returnMessage.Write((byte)PacketTypes.UpdateMe);
                         returnMessage.Write(timeToGame.Ticks);
                         Client.SendMessage(returnMessage, NetDeliveryMethod.ReliableOrdered);
 
@@ -857,7 +857,7 @@ namespace CagedMath
                     switch (inc.MessageType)
                     {
                         case NetIncomingMessageType.ConnectionApproval:
-                            if (inc.ReadByte() == 0)
+                            if (inc.ReadByte() == (byte)PacketTypes.Connect)
                             {
                                 if (clientName == string.Empty)
                                 {
@@ -868,7 +868,7 @@ namespace CagedMath
                                     ClientConnection = inc.SenderConnection;
 
                                     NetOutgoingMessage approveMessage = Server.CreateMessage();
-                                    approveMessage.Write((byte)7);
+                                    approveMessage.Write((byte)PacketTypes.HostInfo);
                                     approveMessage.Write(Global.ActiveProfile.Name);
                                     approveMessage.Write(hostIP);
                                     Server.SendMessage(approveMessage, inc.SenderConnection, NetDeliveryMethod.ReliableOrdered);
@@ -876,7 +876,7 @@ namespace CagedMath
                                     ChatMessage chatmsg = new ChatMessage(MessageType.ClientConnect, new string[] { clientName }, DateTime.Now);
                                     NetOutgoingMessage outmsg = Server.CreateMessage();
 
-                                    outmsg.Write((byte)1);
+                                    outmsg.Write((byte)PacketTypes.Message);
                                     outmsg.Write(JoinStrings(chatmsg.Parameters));
                                     outmsg.Write(chatmsg.Time.Ticks);
                                     outmsg.Write((byte)(int)chatmsg.Type);
@@ -884,7 +884,7 @@ namespace CagedMath
                                     Server.SendMessage(outmsg, inc.SenderConnection, NetDeliveryMethod.ReliableOrdered);
 
                                     outmsg = Server.CreateMessage();
-                                    outmsg.Write((byte)3);
+                                    outmsg.Write((byte)PacketTypes.GameSettings);
                                     outmsg.Write(size);
                                     outmsg.Write((int)diff);
                                     Server.SendMessage(outmsg, ClientConnection, NetDeliveryMethod.ReliableOrdered);
@@ -894,7 +894,7 @@ namespace CagedMath
                                 else
                                 {
                                     NetOutgoingMessage approveMessage = Server.CreateMessage();
-                                    approveMessage.Write((byte)2);
+                                    approveMessage.Write((byte)PacketTypes.Error);
                                     Server.SendMessage(approveMessage, inc.SenderConnection, NetDeliveryMethod.ReliableOrdered);
                                 }
                             }
@@ -906,7 +906,7 @@ namespace CagedMath
                             byte messageType = inc.ReadByte();
                             MultiplayerGame.Receive(ScreenManager, messageType);
 
-                            if (messageType == 1)
+                            if (messageType == (byte)PacketTypes.Message)
                             {
                                 ChatMessage msg = new ChatMessage();
 
@@ -917,7 +917,7 @@ namespace CagedMath
                                 chat.Add(msg);
                             }
 
-                            if (messageType == 6)
+                            if (messageType == (byte)PacketTypes.BoardReceived)
                             {
                                 clientReady = false;
 
@@ -927,7 +927,7 @@ namespace CagedMath
                                 ScreenManager.AddScreen(new MultiplayerGame(commonBoard, Server, Client, ClientConnection, host), PlayerIndex.One);
                             }
 
-                            if (messageType == 4)
+                            if (messageType == (byte)PacketTypes.StateChange)
                             {
                                 ChatMessage msg = new ChatMessage();
 
@@ -940,7 +940,7 @@ namespace CagedMath
                                 clientReady = inc.ReadBoolean();
                             }
 
-                            if (messageType == 11)
+                            if (messageType == (byte)PacketTypes.UpdateMe)
                             {
                                 DateTime clientdate = new DateTime(inc.ReadInt64());
 
@@ -951,7 +951,7 @@ namespace CagedMath
                                         if (ClientConnection != null)
                                         {
                                             NetOutgoingMessage outmsg = Server.CreateMessage();
-                                            outmsg.Write((byte)1);
+                                            outmsg.Write((byte)PacketTypes.Message);
                                             outmsg.Write(JoinStrings(msg.Parameters));
                                             outmsg.Write(msg.Time.Ticks);
                                             outmsg.Write((byte)(int)msg.Type);
@@ -963,7 +963,7 @@ namespace CagedMath
                                 if (ClientConnection != null)
                                 {
                                     NetOutgoingMessage outmsg = Server.CreateMessage();
-                                    outmsg.Write((byte)3);
+                                    outmsg.Write((byte)PacketTypes.GameSettings);
                                     outmsg.Write(size);
                                     outmsg.Write((int)diff);
                                     Server.SendMessage(outmsg, ClientConnection, NetDeliveryMethod.ReliableOrdered);
@@ -971,7 +971,7 @@ namespace CagedMath
                             }
 
                             NetOutgoingMessage msgack = Server.CreateMessage();
-                            msgack.Write((byte)12);
+                            msgack.Write((byte)PacketTypes.HostConfirm);
                             Server.SendMessage(msgack, ClientConnection, NetDeliveryMethod.ReliableOrdered);
 
                             break;
@@ -1003,14 +1003,14 @@ namespace CagedMath
 
                             inLobby = true;
 
-                            if (messageType == 2)
+                            if (messageType == (byte)PacketTypes.Error)
                             {
                                 MessageBoxScreen messageBox = new MessageBoxScreen(Localization.GetString("LobbyFull"), Localization.GetString("forReturnToMenu"), null, true);
                                 messageBox.Accepted += new EventHandler<PlayerIndexEventArgs>(LobbyCloseAccepted);
                                 ScreenManager.AddScreen(messageBox, null);
                             }
 
-                            if (messageType == 1)
+                            if (messageType == (byte)PacketTypes.Message)
                             {
                                 ChatMessage msg = new ChatMessage();
 
@@ -1021,13 +1021,13 @@ namespace CagedMath
                                 chat.Add(msg);
                             }
 
-                            if (messageType == 7)
+                            if (messageType == (byte)PacketTypes.HostInfo)
                             {
                                 hostName = inc.ReadString();
                                 hostIP = inc.ReadString();
                             }
 
-                            if (messageType == 5)
+                            if (messageType == (byte)PacketTypes.Board)
                             {
                                 int size = 0;
                                 int difficulty = 0;
@@ -1062,27 +1062,27 @@ namespace CagedMath
                                 timeToGame = DateTime.Now;
 
                                 NetOutgoingMessage outmsg = Client.CreateMessage();
-                                outmsg.Write((byte)6);
+                                outmsg.Write((byte)PacketTypes.BoardReceived);
                                 Client.SendMessage(outmsg, NetDeliveryMethod.ReliableOrdered);
 
                                 ScreenManager.AddScreen(new MultiplayerGame(commonBoard, Server, Client, ClientConnection, host), PlayerIndex.One);
                                 
                             }
 
-                            if (messageType == 3)
+                            if (messageType == (byte)PacketTypes.GameSettings)
                             {
                                 size = inc.ReadInt32();
                                 diff = (Global.Difficulty)inc.ReadInt32();
                             }
 
-                            if (messageType == 10)
+                            if (messageType == (byte)PacketTypes.HostQuit)
                             {
                                 MessageBoxScreen messageBox = new MessageBoxScreen(Localization.GetString("LobbyClosed"), Localization.GetString("forReturnToMenu"), null, true);
                                 messageBox.Accepted += new EventHandler<PlayerIndexEventArgs>(LobbyCloseAccepted);
                                 ScreenManager.AddScreen(messageBox, null);
                             }
 
-                            if (messageType == 11)
+                            if (messageType == (byte)PacketTypes.UpdateMe)
                             {
                                 DateTime clientdate = new DateTime(inc.ReadInt64());
 
@@ -1091,7 +1091,7 @@ namespace CagedMath
                                     if (msg.Type == MessageType.Client && msg.Time > clientdate)
                                     {
                                         NetOutgoingMessage outmsg = Client.CreateMessage();
-                                        outmsg.Write((byte)1);
+                                        outmsg.Write((byte)PacketTypes.Message);
                                         outmsg.Write(JoinStrings(msg.Parameters));
                                         outmsg.Write(msg.Time.Ticks);
                                         outmsg.Write((byte)(int)msg.Type);
@@ -1103,7 +1103,7 @@ namespace CagedMath
                                     new string[] { clientName,
                                         clientReady ? "Ready" : "NotReady"}, DateTime.Now);
                                 NetOutgoingMessage outmsg2 = Client.CreateMessage();
-                                outmsg2.Write((byte)4);
+                                outmsg2.Write((byte)PacketTypes.StateChange);
                                 outmsg2.Write(JoinStrings(chatmsg.Parameters));
                                 outmsg2.Write(chatmsg.Time.Ticks);
                                 outmsg2.Write((byte)(int)chatmsg.Type);
@@ -1111,7 +1111,7 @@ namespace CagedMath
                                 Client.SendMessage(outmsg2, NetDeliveryMethod.ReliableOrdered);
                             }
 
-                            if (messageType == 12)
+                            if (messageType == (byte)PacketTypes.HostConfirm)
                             {
                                 expectingMessage = false;
                             }
