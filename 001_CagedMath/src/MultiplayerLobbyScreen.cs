@@ -101,9 +101,7 @@ namespace CagedMath
             {
                 hostName = Global.ActiveProfile.Name;
 
-                WebClient wc = new WebClient();
-
-                try
+                using (WebClient wc = new WebClient())
                 {
                     wc.DownloadStringCompleted += new DownloadStringCompletedEventHandler(
                         webClient_StringDownload);
@@ -112,14 +110,9 @@ namespace CagedMath
                         new System.Uri(
                         Environment.GetEnvironmentVariable("CAGEDMATH_IP_URL") ?? "http://myip.ozymo.com/"));
                 }
-                finally
-                {
-                    if (wc != null)
-                        ((IDisposable)wc).Dispose();
-                }
 
                 Config = new NetPeerConfiguration("CagedMath");
-                Config.ConnectionTimeout = (float)checkAlivePeriod;
+                Config.ConnectionTimeout = checkAlivePeriod;
                 Config.PingFrequency = 1.0f;
                 Config.KeepAliveDelay = 3.0f;
                 Config.Port = 14252;
@@ -189,11 +182,11 @@ namespace CagedMath
 
         private string[] ParseString(string joinedString)
         {
-            string[] temp = joinedString.Split('#');
-            string[] strings = new string[temp.Length - 1];
+            string[] parts = joinedString.Split('#');
+            string[] strings = new string[parts.Length - 1];
 
             for (int i = 0; i < strings.Length; i++)
-                strings[i] = temp[i];
+                strings[i] = parts[i];
 
             return strings;
         }
@@ -634,7 +627,7 @@ namespace CagedMath
                             outmsg.Write((byte)PacketTypes.Message);
                             outmsg.Write(JoinStrings(chatmsg.Parameters));
                             outmsg.Write(chatmsg.Time.Ticks);
-                            outmsg.Write((byte)(int)chatmsg.Type);
+                            outmsg.Write((byte)chatmsg.Type);
                             Server.SendMessage(outmsg, ClientConnection, NetDeliveryMethod.ReliableOrdered);
                         }
                     }
@@ -644,7 +637,7 @@ namespace CagedMath
                         outmsg.Write((byte)PacketTypes.Message);
                         outmsg.Write(JoinStrings(chatmsg.Parameters));
                         outmsg.Write(chatmsg.Time.Ticks);
-                        outmsg.Write((byte)(int)chatmsg.Type);
+                        outmsg.Write((byte)chatmsg.Type);
                         Client.SendMessage(outmsg, NetDeliveryMethod.ReliableOrdered);
 
                         expectingMessage = true;
@@ -655,9 +648,9 @@ namespace CagedMath
                 }
             }
 
-            overButton[0] = input.IsMouseIn(sizeRectangle) ? true : false;
-            overButton[1] = input.IsMouseIn(diffRectangle) ? true : false;
-            overButton[2] = input.IsMouseIn(startRectangle) ? true : false;
+            overButton[0] = input.IsMouseIn(sizeRectangle);
+            overButton[1] = input.IsMouseIn(diffRectangle);
+            overButton[2] = input.IsMouseIn(startRectangle);
 
             if (host)
             {
@@ -672,7 +665,7 @@ namespace CagedMath
 
                 if (overButton[1] && input.IsMouseClickIn(diffRectangle))
                 {
-                    if ((int)++diff > 3)
+                    if (++diff > Global.Difficulty.Expert)
                         diff = Global.Difficulty.Easy;
 
                     changeSettings = true;
@@ -686,22 +679,22 @@ namespace CagedMath
                     outmsg.Write((byte)PacketTypes.Message);
                     outmsg.Write(JoinStrings(chatmsg.Parameters));
                     outmsg.Write(chatmsg.Time.Ticks);
-                    outmsg.Write((byte)(int)chatmsg.Type);
+                    outmsg.Write((byte)chatmsg.Type);
                     Server.SendMessage(outmsg, ClientConnection, NetDeliveryMethod.ReliableOrdered);
 
                     chat.Add(chatmsg);
 
-                    commonBoard = new Board(size, (int)diff, diff == Global.Difficulty.Expert ? true : false);
+                    commonBoard = new Board(size, (int)diff, diff == Global.Difficulty.Expert);
                     outmsg = Server.CreateMessage();
                     outmsg.Write((byte)PacketTypes.Board);
-                    outmsg.Write((int)commonBoard.Size);
-                    outmsg.Write((int)commonBoard.Difficulty);
+                    outmsg.Write(commonBoard.Size);
+                    outmsg.Write(commonBoard.Difficulty);
 
                     for (int i = 0; i < commonBoard.Size; i++)
                         for (int j = 0; j < commonBoard.Size; j++)
-                            outmsg.Write((int)commonBoard.Numbers[i, j]);
+                            outmsg.Write(commonBoard.Numbers[i, j]);
 
-                    outmsg.Write((int)commonBoard.Cages.Count);
+                    outmsg.Write(commonBoard.Cages.Count);
 
                     foreach (Cage cage in commonBoard.Cages)
                     {
@@ -712,7 +705,7 @@ namespace CagedMath
                             joinCells += c.Coor.ToString() + "-" + c.Value.ToString() + ";";
                         }
 
-                        outmsg.Write((string)joinCells);
+                        outmsg.Write(joinCells);
                     }
 
                     Server.SendMessage(outmsg, ClientConnection, NetDeliveryMethod.ReliableOrdered);
@@ -733,7 +726,7 @@ namespace CagedMath
 
             if (!host && overButton[2] && input.IsMouseClickIn(startRectangle))
             {
-                clientReady = clientReady ? false : true;
+                clientReady = !clientReady;
 
                 ChatMessage chatmsg = new ChatMessage(MessageType.ChangeState,
                     new string[] { clientName,
@@ -743,7 +736,7 @@ namespace CagedMath
                 outmsg.Write((byte)PacketTypes.StateChange);
                 outmsg.Write(JoinStrings(chatmsg.Parameters));
                 outmsg.Write(chatmsg.Time.Ticks);
-                outmsg.Write((byte)(int)chatmsg.Type);
+                outmsg.Write((byte)chatmsg.Type);
                 outmsg.Write(clientReady);
                 Client.SendMessage(outmsg, NetDeliveryMethod.ReliableOrdered);
 
@@ -879,7 +872,7 @@ namespace CagedMath
                                     outmsg.Write((byte)PacketTypes.Message);
                                     outmsg.Write(JoinStrings(chatmsg.Parameters));
                                     outmsg.Write(chatmsg.Time.Ticks);
-                                    outmsg.Write((byte)(int)chatmsg.Type);
+                                    outmsg.Write((byte)chatmsg.Type);
 
                                     Server.SendMessage(outmsg, inc.SenderConnection, NetDeliveryMethod.ReliableOrdered);
 
@@ -954,7 +947,7 @@ namespace CagedMath
                                             outmsg.Write((byte)PacketTypes.Message);
                                             outmsg.Write(JoinStrings(msg.Parameters));
                                             outmsg.Write(msg.Time.Ticks);
-                                            outmsg.Write((byte)(int)msg.Type);
+                                            outmsg.Write((byte)msg.Type);
                                             Server.SendMessage(outmsg, ClientConnection, NetDeliveryMethod.ReliableOrdered);
                                         }
                                     }
@@ -1029,12 +1022,8 @@ namespace CagedMath
 
                             if (messageType == (byte)PacketTypes.Board)
                             {
-                                int size = 0;
-                                int difficulty = 0;
-                                int totalCages = 0;
-
-                                size = inc.ReadInt32();
-                                difficulty = inc.ReadInt32();
+                                int size = inc.ReadInt32();
+                                int difficulty = inc.ReadInt32();
 
                                 long remainingBytes = ((long)inc.LengthBits - inc.Position) / 8;
                                 if (size < 0 || (long)size * size * 4 > remainingBytes)
@@ -1044,7 +1033,7 @@ namespace CagedMath
                                 for (int i = 0; i < size * size; i++)
                                     numbers[i] = inc.ReadInt32();
 
-                                totalCages = inc.ReadInt32();
+                                int totalCages = inc.ReadInt32();
 
                                 remainingBytes = ((long)inc.LengthBits - inc.Position) / 8;
                                 if (totalCages < 0 || totalCages > remainingBytes)
@@ -1094,7 +1083,7 @@ namespace CagedMath
                                         outmsg.Write((byte)PacketTypes.Message);
                                         outmsg.Write(JoinStrings(msg.Parameters));
                                         outmsg.Write(msg.Time.Ticks);
-                                        outmsg.Write((byte)(int)msg.Type);
+                                        outmsg.Write((byte)msg.Type);
                                         Client.SendMessage(outmsg, NetDeliveryMethod.ReliableOrdered, 0);
                                     }
                                 }
@@ -1106,7 +1095,7 @@ namespace CagedMath
                                 outmsg2.Write((byte)PacketTypes.StateChange);
                                 outmsg2.Write(JoinStrings(chatmsg.Parameters));
                                 outmsg2.Write(chatmsg.Time.Ticks);
-                                outmsg2.Write((byte)(int)chatmsg.Type);
+                                outmsg2.Write((byte)chatmsg.Type);
                                 outmsg2.Write(clientReady);
                                 Client.SendMessage(outmsg2, NetDeliveryMethod.ReliableOrdered);
                             }
