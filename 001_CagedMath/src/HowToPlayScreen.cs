@@ -146,19 +146,19 @@ namespace CagedMath
             string nextMessage = Localization.GetString("toNext");
 
             // Key icons are scaled to 80% of the arrow texture size.
-            int k = (int)(leftArrow.Width * 0.8);
-            int l = (int)(leftArrow.Height * 0.8);
+            int keyWidth = (int)(leftArrow.Width * 0.8);
+            int keyHeight = (int)(leftArrow.Height * 0.8);
 
             // The button strip spans rows 642 to 704 of a 720-high layout, scaled to the window.
             // At 1080 pixels high it runs from 963 to 1056, 93 high.
             int y = (int)((Global.Height / 720.0) * 642);
-            int h = (int)((Global.Height / 720.0) * 704);
-            int hei = h - y;
+            int bottom = (int)((Global.Height / 720.0) * 704);
+            int hei = bottom - y;
 
             if (index > 0)
             {
-                spriteBatch.DrawString(font, previousMessage, new Vector2(55 + k, y + hei / 2 - font.MeasureString(previousMessage).Y / 2), Color.White);
-                spriteBatch.Draw(leftArrow, new Rectangle(50, y + hei / 2 - l / 2, k, l), Color.White);
+                spriteBatch.DrawString(font, previousMessage, new Vector2(55 + keyWidth, y + hei / 2 - font.MeasureString(previousMessage).Y / 2), Color.White);
+                spriteBatch.Draw(leftArrow, new Rectangle(50, y + hei / 2 - keyHeight / 2, keyWidth, keyHeight), Color.White);
                 // The click zones are rebuilt every draw. At the first and last pages they
                 // collapse to an empty rectangle so the missing arrow cannot be clicked, although
                 // the wheel and the keys still act and are clamped.
@@ -171,16 +171,16 @@ namespace CagedMath
 
             // Half the width of the quit label plus its icon and gap, so the whole group is
             // centred.
-            int moveX = (int)((font.MeasureString(exitMessage).X + 10 + k) / 2);
+            int moveX = (int)((font.MeasureString(exitMessage).X + 10 + keyWidth) / 2);
 
-            spriteBatch.DrawString(font, exitMessage, new Vector2(Global.Width / 2 - moveX + k + 5, y + hei / 2 - font.MeasureString(previousMessage).Y / 2), Color.White);
-            spriteBatch.Draw(escape, new Rectangle(Global.Width / 2 - moveX, y + hei / 2 - l / 2, k, l), Color.White);
+            spriteBatch.DrawString(font, exitMessage, new Vector2(Global.Width / 2 - moveX + keyWidth + 5, y + hei / 2 - font.MeasureString(previousMessage).Y / 2), Color.White);
+            spriteBatch.Draw(escape, new Rectangle(Global.Width / 2 - moveX, y + hei / 2 - keyHeight / 2, keyWidth, keyHeight), Color.White);
             quit = new Rectangle(Global.Width / 3, y, Global.Width / 3, hei);
 
             if (index < screenCount - 1)
             {
                 spriteBatch.DrawString(font, nextMessage, new Vector2(Global.Width - 50 - (int)font.MeasureString(nextMessage).X, y + hei / 2 - font.MeasureString(previousMessage).Y / 2), Color.White);
-                spriteBatch.Draw(rightArrow, new Rectangle(Global.Width - 50 - (int)font.MeasureString(nextMessage).X - 5 - k, y + hei / 2 - l / 2, k, l), Color.White);
+                spriteBatch.Draw(rightArrow, new Rectangle(Global.Width - 50 - (int)font.MeasureString(nextMessage).X - 5 - keyWidth, y + hei / 2 - keyHeight / 2, keyWidth, keyHeight), Color.White);
                 next = new Rectangle(Global.Width / 3 * 2, y, Global.Width / 3, hei);
             }
             else
@@ -188,8 +188,8 @@ namespace CagedMath
                 next = new Rectangle(0, 0, 0, 0);
             }
             Texture2D screen = screens[(int)Localization.CurrentLanguage][index];
-            float ratioW = (float)Global.Width / (float)screen.Width;
-            float ratioH = (float)Global.Height / (float)screen.Height;
+            float ratioW = (float)Global.Width / screen.Width;
+            float ratioH = (float)Global.Height / screen.Height;
             // The smaller ratio fits the whole page inside the window without distortion. The page
             // is left-aligned and vertically centred.
             float ratio = Math.Min(ratioW, ratioH);

@@ -116,8 +116,8 @@ namespace CagedMath
             int hei = (int)((Global.Height / 720.0) * 704) - y;
             DrawPage(spriteBatch, Global.Height / 20 + 2 * font.LineSpacing, y);
 
-            int k = (int)(leftArrow.Width * 0.8);
-            int l = (int)(leftArrow.Height * 0.8);
+            int keyWidth = (int)(leftArrow.Width * 0.8);
+            int keyHeight = (int)(leftArrow.Height * 0.8);
             string previousMessage = Localization.GetString("toPrev");
             string exitMessage = Localization.GetString("toQuit");
             string nextMessage = Localization.GetString("toNext");
@@ -126,22 +126,22 @@ namespace CagedMath
             // Click zones of a missing arrow collapse to an empty rectangle.
             if (index > 0)
             {
-                spriteBatch.DrawString(hintFont, previousMessage, new Vector2(55 + k, textY), Color.Black);
-                spriteBatch.Draw(leftArrow, new Rectangle(50, y + hei / 2 - l / 2, k, l), Color.White);
+                spriteBatch.DrawString(hintFont, previousMessage, new Vector2(55 + keyWidth, textY), Color.Black);
+                spriteBatch.Draw(leftArrow, new Rectangle(50, y + hei / 2 - keyHeight / 2, keyWidth, keyHeight), Color.White);
                 previous = new Rectangle(0, y, Global.Width / 3, hei);
             }
             else
                 previous = new Rectangle(0, 0, 0, 0);
 
-            int moveX = (int)((hintFont.MeasureString(exitMessage).X + 10 + k) / 2);
-            spriteBatch.DrawString(hintFont, exitMessage, new Vector2(Global.Width / 2 - moveX + k + 5, textY), Color.Black);
-            spriteBatch.Draw(escape, new Rectangle(Global.Width / 2 - moveX, y + hei / 2 - l / 2, k, l), Color.White);
+            int moveX = (int)((hintFont.MeasureString(exitMessage).X + 10 + keyWidth) / 2);
+            spriteBatch.DrawString(hintFont, exitMessage, new Vector2(Global.Width / 2 - moveX + keyWidth + 5, textY), Color.Black);
+            spriteBatch.Draw(escape, new Rectangle(Global.Width / 2 - moveX, y + hei / 2 - keyHeight / 2, keyWidth, keyHeight), Color.White);
             quit = new Rectangle(Global.Width / 3, y, Global.Width / 3, hei);
 
             if (index < pageCount - 1)
             {
                 spriteBatch.DrawString(hintFont, nextMessage, new Vector2(Global.Width - 50 - (int)hintFont.MeasureString(nextMessage).X, textY), Color.Black);
-                spriteBatch.Draw(rightArrow, new Rectangle(Global.Width - 50 - (int)hintFont.MeasureString(nextMessage).X - 5 - k, y + hei / 2 - l / 2, k, l), Color.White);
+                spriteBatch.Draw(rightArrow, new Rectangle(Global.Width - 50 - (int)hintFont.MeasureString(nextMessage).X - 5 - keyWidth, y + hei / 2 - keyHeight / 2, keyWidth, keyHeight), Color.White);
                 next = new Rectangle(Global.Width / 3 * 2, y, Global.Width / 3, hei);
             }
             else
