@@ -54,9 +54,9 @@ namespace CagedMath
             GameScreen[] screens = this.ScreenManager.GetScreens();
             // The topmost screen is the last one in the array. The check compares exact types, so
             // subclasses of these screens still show the name.
-            GameScreen temp = screens[screens.Length - 1];
+            GameScreen topScreen = screens[screens.Length - 1];
 
-            if (temp.GetType() == typeof(ProfileChooseScreen) || temp.GetType() == typeof(ResolutionMenuScreen))
+            if (topScreen.GetType() == typeof(ProfileChooseScreen) || topScreen.GetType() == typeof(ResolutionMenuScreen))
             {
                 showProfileName = false;
             }

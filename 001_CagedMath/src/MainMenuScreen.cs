@@ -86,10 +86,10 @@ namespace CagedMath
         /// </summary>
         protected override void OnCancel(PlayerIndex playerIndex)
         {
-            string lobbyMessage = Localization.GetString("ExitMessage");
+            string exitMessage = Localization.GetString("ExitMessage");
             string yesMessage = Localization.GetString("forYes");
             string noMessage = Localization.GetString("forNo");
-            MessageBoxScreen confirmExitMessageBox = new MessageBoxScreen(lobbyMessage, yesMessage, noMessage, false);
+            MessageBoxScreen confirmExitMessageBox = new MessageBoxScreen(exitMessage, yesMessage, noMessage, false);
             confirmExitMessageBox.Accepted += ConfirmExitMessageBoxAccepted;
             ScreenManager.AddScreen(confirmExitMessageBox, playerIndex);
         }

@@ -75,17 +75,17 @@ namespace CagedMath
         /// </summary>
         void CreateMenuEntrySelected(object sender, PlayerIndexEventArgs e)
         {
-            TextInputBoxScreen tic = new TextInputBoxScreen(Localization.GetString("InsertProfileName"), Global.TextInput.ProfileName);
-            tic.Accepted += ConfirmTextInputBox;
-            ScreenManager.AddScreen(tic, e.PlayerIndex);
+            TextInputBoxScreen textInputBox = new TextInputBoxScreen(Localization.GetString("InsertProfileName"), Global.TextInput.ProfileName);
+            textInputBox.Accepted += ConfirmTextInputBox;
+            ScreenManager.AddScreen(textInputBox, e.PlayerIndex);
         }
 
         void DeleteMenuEntrySelected(object sender, PlayerIndexEventArgs e)
         {
             // Deletion is done by typing the name rather than choosing an entry.
-            TextInputBoxScreen tic = new TextInputBoxScreen(Localization.GetString("InsertProfileNameToDelete"), Global.TextInput.ProfileName);
-            tic.Accepted += DeleteProfileTextInputBox;
-            ScreenManager.AddScreen(tic, e.PlayerIndex);
+            TextInputBoxScreen textInputBox = new TextInputBoxScreen(Localization.GetString("InsertProfileNameToDelete"), Global.TextInput.ProfileName);
+            textInputBox.Accepted += DeleteProfileTextInputBox;
+            ScreenManager.AddScreen(textInputBox, e.PlayerIndex);
         }
 
         void DeleteProfileTextInputBox(object sender, PlayerIndexEventArgs e)
@@ -95,8 +95,8 @@ namespace CagedMath
             // An empty name is rejected before the lookup.
             if (profileName.Equals(""))
             {
-                MessageBoxScreen tooMuchProfilesMessageBox = new MessageBoxScreen(Localization.GetString("NullName"), Localization.GetString("forReturn"), "", true);
-                ScreenManager.AddScreen(tooMuchProfilesMessageBox, e.PlayerIndex);
+                MessageBoxScreen nullNameMessageBox = new MessageBoxScreen(Localization.GetString("NullName"), Localization.GetString("forReturn"), "", true);
+                ScreenManager.AddScreen(nullNameMessageBox, e.PlayerIndex);
             }
             else
             {
@@ -140,8 +140,8 @@ namespace CagedMath
 
             if (profileName.Equals(""))
             {
-                MessageBoxScreen tooMuchProfilesMessageBox = new MessageBoxScreen(Localization.GetString("NullName"), Localization.GetString("forReturn"),"",true);
-                ScreenManager.AddScreen(tooMuchProfilesMessageBox, e.PlayerIndex);
+                MessageBoxScreen nullNameMessageBox = new MessageBoxScreen(Localization.GetString("NullName"), Localization.GetString("forReturn"),"",true);
+                ScreenManager.AddScreen(nullNameMessageBox, e.PlayerIndex);
             }
 
             else if (Global.AllProfiles.Count > 3)

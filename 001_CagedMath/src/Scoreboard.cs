@@ -39,12 +39,12 @@ namespace CagedMath
             // Variables: 
             // Counting: for counting how many Scores of this mode and size
             // there are. If we reach 11, we have to remove the worst one.
-            // Count: the exact index of the existing replaceable record
+            // lastIndex: the exact index of the existing replaceable record
             // i: the index of the current score
             int counting = 0;
             // Ends as the last index of the group, which is the slowest entry. This assumes the
             // group held at most 10 entries before the call.
-            int count = 0;
+            int lastIndex = 0;
             int i = 0;
 
             foreach (Score s in Scores)
@@ -53,7 +53,7 @@ namespace CagedMath
                 if((diff == s.Diff) && (size == s.Size))
                 {
                     counting++;
-                    count = i;
+                    lastIndex = i;
                 }
                 i++;
             }
@@ -62,10 +62,10 @@ namespace CagedMath
             if(counting == 11)
             {
                 // Reference equality tells whether the entry being dropped is the one just added.
-                if(Scores[count] == record)
+                if(Scores[lastIndex] == record)
                     result = false;
 
-                Scores.RemoveAt(count);
+                Scores.RemoveAt(lastIndex);
             }
 
             // Any entry into a group with fewer than 10 times counts as a record and is saved.
@@ -95,12 +95,11 @@ namespace CagedMath
 
         public static List<string> GetRecords(Global.Difficulty diff)
         {
-            int difference = (int)diff;
             List<string> records = new List<string>();
             foreach (Score s in Scores)
             {
                 
-                if (s.Diff == (Global.Difficulty)difference)
+                if (s.Diff == diff)
                 {
                     // Each entry is "size;name;time", with the time in raw milliseconds.
                     records.Add(s.Size + ";" + s.Name + ";" + s.Time);

@@ -393,15 +393,14 @@ namespace CagedMath
         {
             // The trailing "|" serves as the cursor and is included when the line is centered.
             string output = UserInput + "|";
-            Vector2 location1 = new Vector2(rectangle.X + 50, rectangle.Y + 30);
+            Vector2 messageLocation = new Vector2(rectangle.X + 50, rectangle.Y + 30);
             // The typed text is centered in the box, one prompt-line height below the prompt.
-            Vector2 location2 = new Vector2(rectangle.X + rectangle.Width / 2 - (messageFont.MeasureString(output).X / 2f),
-                                            rectangle.Y + 30 + messageFont.MeasureString(message).Y);
-            Rectangle backgroundRectangle = new Rectangle(rectangle.X, rectangle.Y, rectangle.Width, rectangle.Height);
+            Vector2 inputLocation = new Vector2(rectangle.X + rectangle.Width / 2 - (messageFont.MeasureString(output).X / 2f),
+                                                rectangle.Y + 30 + messageFont.MeasureString(message).Y);
 
-            spriteBatch.Draw(background, backgroundRectangle, color);
-            spriteBatch.DrawString(messageFont, message, location1, Color.Black);
-            spriteBatch.DrawString(messageFont, output, location2, Color.Black);
+            spriteBatch.Draw(background, rectangle, color);
+            spriteBatch.DrawString(messageFont, message, messageLocation, Color.Black);
+            spriteBatch.DrawString(messageFont, output, inputLocation, Color.Black);
         }
 
         private void DrawButtons(SpriteBatch spriteBatch, Rectangle rectangle, Color color)
