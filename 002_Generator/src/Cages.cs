@@ -63,7 +63,7 @@ namespace Generator
         //Metoda pro vytvoreni kostek
         private void createCages()
         {
-            Boolean borderTop, borderBot;
+            Boolean leftClosed, topClosed;
             int cageNumber = 0;
         	int[,] matrix = new int[size, size];
         	int[] size_usage = new int[size * size];
@@ -73,34 +73,34 @@ namespace Generator
             {
                 for (int j = 0; j < size; j++)
                 {
-                	borderTop = false;
-                	borderBot = false;
+                	leftClosed = false;
+                	topClosed = false;
                 	int rnd = 0;//nahodne cislo
 
                 	//k leve bunce nelze pripojit (okraj plochy nebo plna kostka)
                 	if (!(j != 0 && size_usage[matrix[i, j - 1]] <= size / 2))
-                		borderTop = true;
+                		leftClosed = true;
                 	//k horni bunce nelze pripojit (okraj plochy nebo plna kostka)
                 	if (!(i != 0 && size_usage[matrix[i - 1, j]] <= size / 2))
-                		borderBot = true;
+                		topClosed = true;
 
                     //rnd == 0: pripojeni k leve bunce, 1 az 5: pripojeni k horni bunce, 6 a vice: nova kostka
                     //Pocet moznosti pro novou kostku zavisi na obtiznosti
-                	if (borderTop)
+                	if (leftClosed)
                 		rnd = MyRandom.Next(1, 8 + diff);
                 	// When only the left neighbour is allowed, drawing 5 is remapped to 0 so that
                 	// one outcome joins left; 6 and up start a new cage.
-                	if (borderBot)
+                	if (topClosed)
                 	{
                 		rnd = MyRandom.Next(5, 8 + diff);
                 		if (rnd == 5) 
                 			rnd = 0; 
                 	}
-                	if (borderTop && borderBot)
+                	if (leftClosed && topClosed)
                 		rnd = MyRandom.Next(6, 8 + diff);
                 	// With both neighbours open, 0 joins left, 1 to 5 join up, and 6 or more start
                 	// a new cage. At difficulty 0 that is 8 of 14 outcomes for a new cage.
-                	if (!borderTop && !borderBot)
+                	if (!leftClosed && !topClosed)
                 		rnd = MyRandom.Next(8 + diff);
 
                     //pripojeni k leve bunce
@@ -121,12 +121,12 @@ namespace Generator
                     else
                     {
                         //Posledni kostka s jedinym prvkem, ktera sousedi, se rozsiri misto vytvoreni nove
-                        int a = cageNumber - 1;
+                        int previousCage = cageNumber - 1;
                         // Instead of leaving the previous cage as a lone cell, a new-cage draw
                         // grows it to two cells when it touches this cell.
-                        if (a > -1 && size_usage[a] == 1 && ((j > 0 && matrix[i, j - 1] == a) || (i > 0 && matrix[i - 1, j] == a)))
+                        if (previousCage > -1 && size_usage[previousCage] == 1 && ((j > 0 && matrix[i, j - 1] == previousCage) || (i > 0 && matrix[i - 1, j] == previousCage)))
                         {
-                            matrix[i, j] = a;
+                            matrix[i, j] = previousCage;
                             size_usage[matrix[i, j]]+=1;
                         }
                         else
@@ -148,10 +148,10 @@ namespace Generator
             for (int i = 0; i < size; i++)
                 for (int j = 0; j < size; j++)
                 {
-                	int a = matrix[i, j];//Kam patri buňka?
+                	int cage = matrix[i, j];//Kam patri buňka?
                     // Cells are added in row-major order, so Cells[0] is the top-left-most cell of
                     // each cage.
-                    cages[a].Cells.Add(new Cell(i*size + j, numbers[i, j]));
+                    cages[cage].Cells.Add(new Cell(i*size + j, numbers[i, j]));
                 }
         }
     }

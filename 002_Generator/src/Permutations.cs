@@ -88,9 +88,8 @@ namespace Generator
         public int[] getRandomPermutation(int[] array)
         {
         	int first, firstV;
-        	int max = size;
 
-        	for (int i = max; i > 1; i--)
+        	for (int i = size; i > 1; i--)
         	{
         		first = MyRandom.Next(i);
         		firstV = array[first];
