@@ -442,7 +442,7 @@ namespace GamePrinter {
 
         private void BuildControlList(Control.ControlCollection controls, List<Control> formControls) {
             foreach (Control control in controls) {
-                formControls.Add((Control) control);
+                formControls.Add(control);
                 BuildControlList(control.Controls, formControls);
             }
         }
@@ -692,39 +692,39 @@ namespace GamePrinter {
             var bottomLeft = new Point(rectangle.X, rectangle.Y + rectangle.Height);
             var bottomRight = new Point(rectangle.X + rectangle.Width, rectangle.Y + rectangle.Height);
 
-            var p = new Pen(Brushes.Black, 4f);
-            var p2 = new Pen(Brushes.Gray, 1f);
+            var cagePen = new Pen(Brushes.Black, 4f);
+            var gridPen = new Pen(Brushes.Gray, 1f);
 
             for (var i = 0; i < board.Size; i++)
-                e.Graphics.DrawLine(p2, new Point(rectangle.X, rectangle.Y + i*size),
+                e.Graphics.DrawLine(gridPen, new Point(rectangle.X, rectangle.Y + i*size),
                     new Point(rectangle.X + rectangle.Width, rectangle.Y + i*size));
 
             for (var i = 0; i < board.Size; i++)
-                e.Graphics.DrawLine(p2, new Point(rectangle.X + i*size, rectangle.Y),
+                e.Graphics.DrawLine(gridPen, new Point(rectangle.X + i*size, rectangle.Y),
                     new Point(rectangle.X + i*size, rectangle.Y + rectangle.Height));
 
-            e.Graphics.DrawLine(p, topLeft, bottomLeft);
-            e.Graphics.DrawLine(p, topLeft, topRight);
-            e.Graphics.DrawLine(p, bottomRight, topRight);
-            e.Graphics.DrawLine(p, bottomRight, bottomLeft);
+            e.Graphics.DrawLine(cagePen, topLeft, bottomLeft);
+            e.Graphics.DrawLine(cagePen, topLeft, topRight);
+            e.Graphics.DrawLine(cagePen, bottomRight, topRight);
+            e.Graphics.DrawLine(cagePen, bottomRight, bottomLeft);
 
             // Each cell stores the index of the cage that owns it. Cells not listed in any cage
             // keep 0 and count as part of the first cage.
-            var arr = new int[board.Size, board.Size];
-            var count = 0;
-            foreach (var c in board.Cages) {
-                foreach (var cl in c.Cells) {
-                    var coor = cl.Coor;
+            var cageOfCell = new int[board.Size, board.Size];
+            var cageIndex = 0;
+            foreach (var cage in board.Cages) {
+                foreach (var cell in cage.Cells) {
+                    var coor = cell.Coor;
                     // Coor is decoded with the row-major split coor/Size and coor%Size. The first
                     // index is then used as the x column when drawing.
-                    arr[coor/board.Size, coor%board.Size] = count;
+                    cageOfCell[coor/board.Size, coor%board.Size] = cageIndex;
                 }
-                count++;
+                cageIndex++;
             }
 
             for (var i = 0; i < board.Size; i++) {
                 for (var ii = 0; ii < board.Size; ii++) {
-                    var value = arr[i, ii];
+                    var value = cageOfCell[i, ii];
                     var topleft = new Point(rectangle.X + i*size, rectangle.Y + ii*size);
                     var topright = new Point(rectangle.X + (i + 1)*size, rectangle.Y + ii*size);
                     var bottomleft = new Point(rectangle.X + i*size, rectangle.Y + (ii + 1)*size);
@@ -733,32 +733,32 @@ namespace GamePrinter {
                     // A thick line is drawn only where a neighbour belongs to a different cage.
                     // Shared edges get drawn from both sides. The outer edges are covered by the
                     // border lines above.
-                    if (i > 0 && arr[i - 1, ii] != value) e.Graphics.DrawLine(p, topleft, bottomleft);
-                    if (ii > 0 && arr[i, ii - 1] != value) e.Graphics.DrawLine(p, topleft, topright);
-                    if (i < board.Size - 1 && arr[i + 1, ii] != value) e.Graphics.DrawLine(p, topright, bottomright);
-                    if (ii < board.Size - 1 && arr[i, ii + 1] != value) e.Graphics.DrawLine(p, bottomleft, bottomright);
+                    if (i > 0 && cageOfCell[i - 1, ii] != value) e.Graphics.DrawLine(cagePen, topleft, bottomleft);
+                    if (ii > 0 && cageOfCell[i, ii - 1] != value) e.Graphics.DrawLine(cagePen, topleft, topright);
+                    if (i < board.Size - 1 && cageOfCell[i + 1, ii] != value) e.Graphics.DrawLine(cagePen, topright, bottomright);
+                    if (ii < board.Size - 1 && cageOfCell[i, ii + 1] != value) e.Graphics.DrawLine(cagePen, bottomleft, bottomright);
                 }
             }
 
-            foreach (var c in board.Cages) {
+            foreach (var cage in board.Cages) {
                 // The label goes into the cage's first listed cell, near its top, horizontally
                 // centered using the measured text width.
-                var coor = c.Cells[0].Coor; //Int32
+                var coor = cage.Cells[0].Coor;
                 var i = coor/board.Size; //x
                 var ii = coor%board.Size; //y
 
                 var text = "";
                 // In NoOp boards only the result is shown. Otherwise the operator precedes it.
-                if (board.NoOp) text = c.Result.ToString();
-                else text = c.Operator + " " + c.Result;
+                if (board.NoOp) text = cage.Result.ToString();
+                else text = cage.Operator + " " + cage.Result;
                 var width = e.Graphics.MeasureString(text, font).Width;
                 e.Graphics.DrawString(text, font, Brushes.Black,
                     new Point(rectangle.X + i*size + size/2 - (int) width/2, rectangle.Y + ii*size + size/11));
             }
 
             font.Dispose();
-            p.Dispose();
-            p2.Dispose();
+            cagePen.Dispose();
+            gridPen.Dispose();
         }
 
         private void Link_LinkClicked(object sender, LinkLabelLinkClickedEventArgs e) {
