@@ -1160,9 +1160,9 @@ namespace CagedMath
                     indexOfChat = 0;
             }
 
-            linesVisible = Math.Min((float)maxLines / (float)chat.Count, 1);
+            linesVisible = Math.Min((float)maxLines / chat.Count, 1);
             scrollbarHeight = (int)((chatRectangle.Height - (2 * minx)) * linesVisible);
-            scrollbarShowPart = (float)indexOfChat / (float)chat.Count;
+            scrollbarShowPart = (float)indexOfChat / chat.Count;
             if (chat.Count < maxLines) scrollbarShowPart = 0;
             scrollbarY = chatRectangle.Y + miny + (int)(scrollbarShowPart * (chatRectangle.Height - (2 * miny)));
             scrollbarRectangle = new Rectangle(chatRectangle.X + chatRectangle.Width - minx, scrollbarY, 10, scrollbarHeight);

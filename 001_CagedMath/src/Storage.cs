@@ -107,9 +107,9 @@ namespace CagedMath
                 int diff = scores.Diffs[i];
                 int size = scores.Sizes[i];
                 int time = scores.Times[i];
-                string n = scores.Names[i];
+                string playerName = scores.Names[i];
 
-                ret.Add(new Score(diff, size, n, time));
+                ret.Add(new Score(diff, size, playerName, time));
             }
             
             DataFile.Close();
